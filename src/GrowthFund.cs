@@ -46,6 +46,7 @@ public class GrowthFund : UIWindow
             if (res.Success)
             {
                 GrowthFunData = res.Data;
+                GrowthFunGift = new GoodsData(res.Data["Goods"]);
 
                 // Must run before RefreshAwardList, because CheckReceiveState sets jumpIndex,
                 // which the list scrolls to.

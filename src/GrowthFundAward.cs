@@ -20,11 +20,8 @@ public class GrowthFundAward : MonoBehaviour
     private int index;
     private int lv;
 
-    /// <summary>
-    /// Color takes 0 to 1 components, so values above 1 here are clamped when rendered.
-    /// </summary>
-    private Color lockColor = new Color(186, 191, 208);
-    private Color unlockColor = new Color(254, 184f, 199);
+    private Color lockColor = new Color(186 / 255f, 191 / 255f, 208 / 255f);
+    private Color unlockColor = new Color(254 / 255f, 184f / 255f, 199 / 255f);
     private Color unlockTextColor = new Color(0.49f, 0.156f, 0.001f);
     private Color lockTextColor = new Color(1, 1, 1);
 
