@@ -160,8 +160,8 @@ public static class Game
         Resources.prefabs["GUI/BattlePass/ChannelSwitchMessageBox"] = channels;
 
         var awards = new GameObject("SeasonReceiveAward");
-        awards.AddComponent<SeasonReceiveAward>().m_reward = Reward(awards, "award");
-        awards.GetComponent<SeasonReceiveAward>().m_reward.gameObject.SetActive(false);
+        var reward = awards.AddComponent<SeasonReceiveAward>().m_reward = Reward(awards, "award");
+        reward.gameObject.SetActive(false);
         Resources.prefabs["GUI/CompettionSeason/SeasonReceiveAward"] = awards;
     }
 

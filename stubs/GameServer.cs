@@ -30,8 +30,8 @@ public class GameServer
                 res.Data = JsonMapper.ToObject(copy.ToString());
                 break;
             case "activityNewLevelAward.php?do=GetUserLevelAward":
-                res.Success = true;
                 res.Data = Claim(form.fields["receiveAll"] == "1" ? null : form.fields["level"]);
+                res.Success = res.Data.Count > 0;
                 break;
         }
         callback(res);
