@@ -233,10 +233,11 @@ public class GrowthFund : UIWindow
         form.AddField("receiveAll", 1);
         GameServer.Instance.Request("activityNewLevelAward.php?do=GetUserLevelAward", form, async (res) =>
         {
-            UISystem.Instance.CreateMessageBox("GUI/CompettionSeason/SeasonReceiveAward", (box) =>
-            {
-                box.GetComponent<SeasonReceiveAward>().Init(res.Data);
-            });
+            if (res.Success)
+                UISystem.Instance.CreateMessageBox("GUI/CompettionSeason/SeasonReceiveAward", (box) =>
+                {
+                    box.GetComponent<SeasonReceiveAward>().Init(res.Data);
+                });
             await RefreshPage();
             UISystem.Instance.OnLoadOK(this.gameObject);
         });

@@ -130,21 +130,24 @@ public class GrowthFundAward : MonoBehaviour
 
         GameServer.Instance.Request("activityNewLevelAward.php?do=GetUserLevelAward", form, (res) =>
         {
-            UISystem.Instance.CreateMessageBox("GUI/CompettionSeason/SeasonReceiveAward", (box) => 
+            if (res.Success)
             {
-                box.GetComponent<SeasonReceiveAward>().Init(res.Data);
-            });
+                UISystem.Instance.CreateMessageBox("GUI/CompettionSeason/SeasonReceiveAward", (box) => 
+                {
+                    box.GetComponent<SeasonReceiveAward>().Init(res.Data);
+                });
 
 
-            //只更改领取奖励接口请求收到的那条数据
+                //只更改领取奖励接口请求收到的那条数据
 
-            if (GrowthFund.getSeniorAwardStatus())
-            {
-                GrowthFund.getNormalAward()[index]["Get"] = "1";
-                GrowthFund.getSeniorAward()[index]["Get"] = "1";
+                if (GrowthFund.getSeniorAwardStatus())
+                {
+                    GrowthFund.getNormalAward()[index]["Get"] = "1";
+                    GrowthFund.getSeniorAward()[index]["Get"] = "1";
+                }
+                else
+                    GrowthFund.getNormalAward()[index]["Get"] = "1";
             }
-            else
-                GrowthFund.getNormalAward()[index]["Get"] = "1";
 
             
             InitItem(index);

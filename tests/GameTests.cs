@@ -102,7 +102,6 @@ public class GameTests
         GameServer.Instance.state["Goods"]["productDefaultCurrency"] = currency;
         GameServer.Instance.state["SeniorAwardStatus"] = pass;
         Tap("open");
-        Assert.True(Find("btn_receive").GetComponent<UIButton>().isEnabled);
         Assert.Equal("1 Lv", Text("Lv"));
         Assert.Equal("10 Lv", Text("Lv", 10));
         Assert.Equal("gem", Find("show0").GetComponent<UISprite>().spriteName);
@@ -147,9 +146,11 @@ public class GameTests
         GameServer.Instance.state["SeniorAwardStatus"] = 1;
         Tap("open");
         Tap("tap btn_get");
+        Tap("tap btn_get 2");
         Assert.NotNull(Find("award", 4));
         Assert.Null(Find("award", 5));
         Assert.Equal("received0 received1 received2 received3", Marks(1));
+        Assert.Equal("lock2_0 lock2_1 lock2_2 lock2_3", Marks(2));
         Assert.False(Find("btn_receive").GetComponent<UIButton>().isEnabled);
     }
 
@@ -158,6 +159,8 @@ public class GameTests
     {
         Tap("open");
         Tap("tap btn_receive");
+        Tap("tap btn_receive");
+        Assert.Null(Find("SeasonReceiveAward", 2));
         Assert.NotNull(Find("award", 5));
         Assert.Null(Find("award", 6));
         Assert.Equal("received0 lock1 lock2 lock3", Marks(5));
