@@ -23,14 +23,14 @@ public class Box : MonoBehaviour
         float ValueMin;
 
         //左右
-        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.x + m_objTarget.gameObject.transform.parent.transform.localPosition.x - m_BoxLeft.transform.localPosition.x);
+        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.x + m_objTarget.transform.parent.localPosition.x - m_BoxLeft.transform.localPosition.x);
         ValueMin = ValueMax - m_objTarget.transform.localScale.x / 2;
 
         // The height is fixed at 640 UI units.
         m_BoxLeft.size = new Vector3(ValueMin, 640, -1);
         m_BoxLeft.center = new Vector3(ValueMin / 2f, 0, -1);
 
-        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.x + m_objTarget.gameObject.transform.parent.transform.localPosition.x - m_BoxRight.transform.localPosition.x);
+        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.x + m_objTarget.transform.parent.localPosition.x - m_BoxRight.transform.localPosition.x);
         ValueMin = ValueMax - m_objTarget.transform.localScale.x / 2;
 
         m_BoxRight.size = new Vector3(ValueMin, 640, -1);
@@ -52,13 +52,13 @@ public class Box : MonoBehaviour
             height *= a;
         }
 
-        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.y + m_objTarget.gameObject.transform.parent.transform.localPosition.y - m_BoxUp.transform.localPosition.y);
+        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.y + m_objTarget.transform.parent.localPosition.y - m_BoxUp.transform.localPosition.y);
         ValueMin = ValueMax - m_objTarget.transform.localScale.y / 2;
 
         m_BoxUp.size = new Vector3(width, ValueMin, -1);
         m_BoxUp.center = new Vector3(0, -ValueMin / 2f, -1);
         
-        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.y + m_objTarget.gameObject.transform.parent.transform.localPosition.y - m_BoxBottom.transform.localPosition.y);
+        ValueMax = Mathf.Abs(m_objTarget.transform.localPosition.y + m_objTarget.transform.parent.localPosition.y - m_BoxBottom.transform.localPosition.y);
         ValueMin = ValueMax - m_objTarget.transform.localScale.y / 2;
      
         m_BoxBottom.size = new Vector3(width, ValueMin, -1);
