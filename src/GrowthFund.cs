@@ -26,9 +26,9 @@ public class GrowthFund : UIWindow
     /// Shared with GrowthFundAward, which reads the award arrays through the static getters; it is
     /// null until the first successful refresh.
     /// </summary>
-    public static JsonData GrowthFunData;
+    public static JsonData GrowthFundData;
 
-    public static GoodsData GrowthFunGift;
+    public static GoodsData GrowthFundGift;
 
     protected override async void OnLoad(UISystem.Navigation op)
     {
@@ -45,8 +45,8 @@ public class GrowthFund : UIWindow
         {
             if (res.Success)
             {
-                GrowthFunData = res.Data;
-                GrowthFunGift = new GoodsData(res.Data["Goods"]);
+                GrowthFundData = res.Data;
+                GrowthFundGift = new GoodsData(res.Data["Goods"]);
 
                 // Must run before RefreshAwardList, because CheckReceiveState sets jumpIndex,
                 // which the list scrolls to.
@@ -74,13 +74,13 @@ public class GrowthFund : UIWindow
                 }
 
                 // Only CNY and USD set a price label; any other currency leaves the previous text.
-                if (GrowthFunGift.productDefaultCurrency.ToUpper() == "CNY")
+                if (GrowthFundGift.productDefaultCurrency.ToUpper() == "CNY")
                 {
-                    price.text = "￥" + GrowthFunGift.productDefaultPrice;
+                    price.text = "￥" + GrowthFundGift.productDefaultPrice;
                 }
-                else if (GrowthFunGift.productDefaultCurrency.ToUpper() == "USD")
+                else if (GrowthFundGift.productDefaultCurrency.ToUpper() == "USD")
                 {
-                    price.text = "$" + GrowthFunGift.productDefaultPrice;
+                    price.text = "$" + GrowthFundGift.productDefaultPrice;
                 }
             }
             tc.SetResult(true);
@@ -176,17 +176,17 @@ public class GrowthFund : UIWindow
         if (isBuyInterval)
             return;
 
-        if (GrowthFunGift == null)
+        if (GrowthFundGift == null)
             return;
 
         // A single pay channel pays directly; several open a picker that calls back into
         // SendRequest.
-        if(GrowthFunGift.data["pcs"].Count <= 1)
-            await SendRequest(GrowthFunGift.data["pcs"][0]["payChannel"].ToString());
+        if(GrowthFundGift.data["pcs"].Count <= 1)
+            await SendRequest(GrowthFundGift.data["pcs"][0]["payChannel"].ToString());
         else
             UISystem.Instance.CreateMessageBox("GUI/BattlePass/ChannelSwitchMessageBox", (layer) =>
             {
-                layer.gameObject.GetComponent<ChannelSwitchMessageBox>().Init(GrowthFunGift, Refresh, SendRequest);
+                layer.gameObject.GetComponent<ChannelSwitchMessageBox>().Init(GrowthFundGift, Refresh, SendRequest);
             });
         
     }
@@ -196,7 +196,7 @@ public class GrowthFund : UIWindow
         UISystem.Instance.StartLoading(this.gameObject);
         // Blocks repeat purchases until the status polling below finishes.
         isBuyInterval = true;
-        PayResponse payResponse = await Singleton<StoreController>.Instance.PayByPassportForGift(payChannel,GrowthFunGift);
+        PayResponse payResponse = await Singleton<StoreController>.Instance.PayByPassportForGift(payChannel,GrowthFundGift);
         // For Alipay the server status is polled up to three times, 3 s apart, stopping early once
         // the pass shows as bought; other channels refresh once after 3 s.
         if(payResponse.isAlipay)
@@ -247,17 +247,17 @@ public class GrowthFund : UIWindow
     #region 奖励数据处理
     public static JsonData getNormalAward()
     {
-        return GrowthFunData["Award"]["NormalAward"];
+        return GrowthFundData["Award"]["NormalAward"];
     }
 
     public static JsonData getSeniorAward()
     {
-        return GrowthFunData["Award"]["SeniorAward"];
+        return GrowthFundData["Award"]["SeniorAward"];
     }
 
     public static JsonData getShowAward()
     {
-        return GrowthFunData["Show"];
+        return GrowthFundData["Show"];
     }
 
     /// <summary>
@@ -265,7 +265,7 @@ public class GrowthFund : UIWindow
     /// </summary>
     public static bool getSeniorAwardStatus()
     {
-        if (GrowthFunData["SeniorAwardStatus"].ToString() == "1")
+        if (GrowthFundData["SeniorAwardStatus"].ToString() == "1")
         {
             return true;
         }
